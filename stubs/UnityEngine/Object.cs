@@ -34,14 +34,9 @@ namespace UnityEngine {
             }
             return component;
         }
-        public T GetComponent<T>() {
-            foreach (Component component in components) {
-                if (component is T found) {
-                    return found;
-                }
-            }
-            return default;
-        }
+        public Component GetComponent(Type type) => components.Find(type.IsInstanceOfType);
+        public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
+        public T[] GetComponents<T>() => components.FindAll(component => component is T).ConvertAll(component => (T)(object)component).ToArray();
     }
 
     public class Component : Object {
@@ -61,10 +56,7 @@ namespace UnityEngine {
             if (!t.gameObject.activeInHierarchy) {
                 return;
             }
-            T component = t.GetComponent<T>();
-            if (component != null) {
-                found.Add(component);
-            }
+            found.AddRange(t.gameObject.GetComponents<T>());
             foreach (Transform child in t.children) {
                 Collect(child, found);
             }

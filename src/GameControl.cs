@@ -68,8 +68,8 @@ public class GameControl : MonoBehaviour {
             if(apart.magnitude == 0) {
                 apart = new Vector2(0, 1);
             }
-            selfPosition = middle - apart * gyroRadius * 2;
-            enemyPosition = middle + apart * gyroRadius * 2;
+            selfPosition = middle - apart * gyroRadius * 4;
+            enemyPosition = middle + apart * gyroRadius * 4;
             if(SettingControl.isVibrate) {
                 Handheld.Vibrate();
             }

@@ -130,7 +130,6 @@ ButtonAudioSource AudioSource";
     // The old scene, if any, is thrown away; the player's files are kept in persistentDataPath.
     public static Transform Build(string persistentDataPath) {
         PlayerLoop.Reset();
-        GyroItemControl.playIndex = -1;
         Application.persistentDataPath = persistentDataPath;
         System.IO.Directory.CreateDirectory(persistentDataPath);
         string[] lines = layout.Trim('\r', '\n').Split('\n').Select(line => line.TrimEnd('\r')).ToArray();

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// </summary>
 public class GameControl : MonoBehaviour {
     private const float selfSpeed = 300f;
-    private const float enemySpeed = 150f;
+    private const float enemySpeed = 100f;
     private CanvasGroup canvasGroup;
     public ResultControl resultControl;
     public VirtualJoystickControl virtualJoystickControl;

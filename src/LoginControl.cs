@@ -45,7 +45,7 @@ public class LoginControl : MonoBehaviour {
             this.playersList = playersList;
         }
     }
-    private string playerPath = Application.persistentDataPath + "/player.json";
+    private string playerPath;
     private Dictionary<string, Player> playersDic = new Dictionary<string, Player>();
     private Player player;
     private long startLostFocusTicks;
@@ -60,6 +60,8 @@ public class LoginControl : MonoBehaviour {
     public ResultControl resultControl;
     public ADControl aDControl;
     void Start() {
+        // The engine forbids reading persistentDataPath while it constructs the component.
+        playerPath = Application.persistentDataPath + "/player.json";
         //加载玩家数据
         if(File.Exists(playerPath)) {
             // An empty file, as created below on first launch, yields null here, so the null check

@@ -67,8 +67,8 @@ public class MatchGameControl : MonoBehaviour {
         questionImage.color = new Color(1, 1, 1, 0);
         questionImage.DOFade(1, 0.5f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
 
-        // One name per line; a trailing newline in the file adds an empty name that can be picked.
-        foreach(string name in Resources.Load<TextAsset>("enemyName").text.Split('\n')) {
+        // One name per line; LF or CRLF endings, blank lines skipped.
+        foreach(string name in Resources.Load<TextAsset>("enemyName").text.Split(new char[] { '\r', '\n' }, System.StringSplitOptions.RemoveEmptyEntries)) {
             enemyNamesList.Add(name);
         }
 

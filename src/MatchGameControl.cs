@@ -152,9 +152,9 @@ public class MatchGameControl : MonoBehaviour {
         if(enemyDefense > 100) {
             enemyDefense = 100;
         }
-        // Example: rankCode 5 gives 15 starting energy.
-        int enemyCurrentEnergyPoint = player.rankCode + 10;
-        GyroBaseControl.Gyro enemyGyro = new GyroBaseControl.Gyro(enemyHeadPhotoImage.sprite, enemyHealth, enemyAttack, enemyDefense, 100, enemyCurrentEnergyPoint);
+        // Example: rankCode 5 gives 15 energy a second.
+        int enemyAddEnergyPerSec = player.rankCode + 10;
+        GyroBaseControl.Gyro enemyGyro = new GyroBaseControl.Gyro(enemyHeadPhotoImage.sprite, enemyHealth, enemyAttack, enemyDefense, 100, enemyAddEnergyPerSec);
 
         gameControl.Init(player, selfGyro, enemyName, enemyGyro, enemyGyroIndex);
     }

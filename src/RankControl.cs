@@ -83,19 +83,19 @@ public class RankControl : MonoBehaviour {
         }else {
             lastRankImageIndex = rankImageGsList.Count - 1;
         }
-        var rank = rankImageGsList[lastRankImageIndex].transform;
-        Rank _rank = null;
+        var rankImageT = rankImageGsList[lastRankImageIndex].transform;
+        Rank rank = null;
         foreach(Rank r in ranksList) {
             if(r.code == player.rankCode) {
-                _rank = r;
+                rank = r;
                 break;
             }
         }
-        // Every code from 0 to 47 must exist in the rank table, or _rank stays null and this
+        // Every code from 0 to 47 must exist in the rank table, or rank stays null and this
         // throws.
-        rank.Find("LevelText").GetComponent<Text>().text = _rank.level;
-        rank.gameObject.SetActive(true);
-        rankText.text = _rank.name;
+        rankImageT.Find("LevelText").GetComponent<Text>().text = rank.level;
+        rankImageT.gameObject.SetActive(true);
+        rankText.text = rank.name;
         for(int i = 0; i < starTogglesList.Count; i++) {
             if(i < player.starsCount) {
                 starTogglesList[i].isOn = true;
